@@ -229,6 +229,11 @@ namespace Torrivio.Activation.Service
 
         private void GetSerialFromInstaller()
         {
+            if (File.Exists(Consts.FileServiceSerial))
+            {
+                Serial = File.ReadAllText(Consts.FileServiceSerial).Trim();
+                Save();
+            }
             File.Delete(Consts.FileServiceSerial);
         }
 
@@ -251,8 +256,9 @@ namespace Torrivio.Activation.Service
             }
             finally
             {
-                cs.Close();
+                // The file is closed first, as closing the CryptoStream over damaged data throws.
                 os.Close();
+                cs.Close();
             }
         }
 

@@ -36,7 +36,7 @@ namespace Torrivio.Activation.Gui
 
 		private void ActivationTypePage_Load(object sender, EventArgs e)
 		{
-
+			CloseEnableTimer.Start();
 		}
 
 		private void CloseEnableTimer_Tick(object sender, EventArgs e)

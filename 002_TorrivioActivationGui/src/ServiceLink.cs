@@ -140,8 +140,9 @@ namespace Torrivio.Activation.Gui
 		public void CancelAsync()
 		{
 			_cancelled = true;
-			// Blocks until the worker exits. ConnectAsync must have been called first.
-			_worker.EndInvoke(_ar);
+			// Blocks until the worker exits; EndInvoke is left to ConnectAsyncCallback, as it may be called
+			// only once. ConnectAsync must have been called first.
+			_ar.AsyncWaitHandle.WaitOne();
 		}
 
 		public bool IsBusy

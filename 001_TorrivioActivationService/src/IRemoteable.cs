@@ -1,0 +1,6 @@
+namespace Torrivio.Activation
+{
+    public interface IRemoteable
+    {
+    }
+}
