@@ -200,6 +200,7 @@ namespace Torrivio.Activation.Service
                     if (File.Exists(Consts.FileServiceSerial))
                     {
                         GetSerialFromInstaller();
+                        Save();
                     }
                 }
                 catch (FileNotFoundException)
@@ -232,7 +233,6 @@ namespace Torrivio.Activation.Service
             if (File.Exists(Consts.FileServiceSerial))
             {
                 Serial = File.ReadAllText(Consts.FileServiceSerial).Trim();
-                Save();
             }
             File.Delete(Consts.FileServiceSerial);
         }
