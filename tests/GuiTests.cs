@@ -72,7 +72,7 @@ namespace Torrivio.Activation.Tests
         }
 
         [Fact]
-        public void CancelAsyncReportsCancelledWithoutAService()
+        public void CancelAsyncEndsAPendingConnectAndLeavesACompletedOne()
         {
             using (ServiceLink link = new ServiceLink())
             {
@@ -85,6 +85,17 @@ namespace Torrivio.Activation.Tests
                 Assert.True(completed.Cancelled);
                 Assert.Null(link.Service);
                 Assert.False(link.IsBusy);
+            }
+            using (new Host())
+            using (ServiceLink link = new ServiceLink())
+            {
+                AsyncCompletedEventArgs completed = null;
+                link.ConnectCompleted += (sender, e) => completed = e;
+                link.ConnectAsync();
+                PumpUntil(() => completed != null);
+                link.CancelAsync();
+                Assert.False(completed.Cancelled);
+                Assert.NotNull(link.Service);
             }
         }
 

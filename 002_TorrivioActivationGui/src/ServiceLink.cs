@@ -122,7 +122,7 @@ namespace Torrivio.Activation.Gui
 			{
 				Service.AddGui(_remoteable);
 			}
-			catch (RemotingException)
+			catch
 			{
 				// A proxy the service did not accept is never kept.
 				Service = null;
@@ -132,6 +132,7 @@ namespace Torrivio.Activation.Gui
 
 		public void ConnectAsync()
 		{
+			_cancelled = false;
 			_worker = ConnectWorker;
 			_isBusy = true;
 			_ar = _worker.BeginInvoke(new AsyncCallback(ConnectAsyncCallback), null);
