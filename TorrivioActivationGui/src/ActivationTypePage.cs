@@ -29,7 +29,7 @@ namespace Torrivio.Activation.Gui
 				? Wizard.UI.WizardButtons.Next : 0);
 		}
 
-		private void RegistrationTypePage_SetActive(object sender, CancelEventArgs e)
+		private void ActivationTypePage_SetActive(object sender, CancelEventArgs e)
 		{
 			WizardControls();
 		}
@@ -44,10 +44,10 @@ namespace Torrivio.Activation.Gui
 			// Fires once: the timer stops itself, so the cancel button is enabled 5000 ms after
 			// the timer starts.
 			CloseEnableTimer.Enabled = false;
-			this.CancelButtonEnabledTimer = true;
+			this.CancelButtonEnabled = true;
 		}
 
-		private void RegistrationTypePage_WizardNext(object sender, Wizard.UI.WizardPageEventArgs e)
+		private void ActivationTypePage_WizardNext(object sender, Wizard.UI.WizardPageEventArgs e)
 		{
 		}
 
@@ -171,8 +171,8 @@ namespace Torrivio.Activation.Gui
 			this.Controls.Add(this.TrialPeriod);
 			this.Name = "ActivationTypePage";
 			this.Size = new System.Drawing.Size(465, 320);
-			this.SetActive += new System.ComponentModel.CancelEventHandler(this.RegistrationTypePage_SetActive);
-			this.WizardNext += new Wizard.UI.WizardPageEventHandler(this.RegistrationTypePage_WizardNext);
+			this.SetActive += new System.ComponentModel.CancelEventHandler(this.ActivationTypePage_SetActive);
+			this.WizardNext += new Wizard.UI.WizardPageEventHandler(this.ActivationTypePage_WizardNext);
 			this.WizardFinish += new System.ComponentModel.CancelEventHandler(this.ActivationTypePage_WizardFinish);
 			this.Load += new System.EventHandler(this.ActivationTypePage_Load);
 			this.Controls.SetChildIndex(this.TrialPeriod, 0);

@@ -19,7 +19,7 @@ namespace Torrivio.Activation.Gui
 		/// <summary>
 		/// True enables the wizard's Cancel button, which starts disabled.
 		/// </summary>
-		protected bool CancelButtonEnabledTimer
+		protected bool CancelButtonEnabled
 		{
 			set
 			{

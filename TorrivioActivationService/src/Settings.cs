@@ -247,9 +247,9 @@ namespace Torrivio.Activation.Service
 
         private void Load(string filename)
         {
-            Stream os = File.OpenRead(filename);
+            Stream fs = File.OpenRead(filename);
             TripleDESCryptoServiceProvider d = new TripleDESCryptoServiceProvider();
-            CryptoStream cs = new CryptoStream(os, d.CreateDecryptor(Consts.CryptServiceSettingsKey, Consts.CryptServiceSettingsIV), CryptoStreamMode.Read);
+            CryptoStream cs = new CryptoStream(fs, d.CreateDecryptor(Consts.CryptServiceSettingsKey, Consts.CryptServiceSettingsIV), CryptoStreamMode.Read);
             try
             {
                 _data = (Data)new BinaryFormatter { Binder = new DataBinder() }.Deserialize(cs);
@@ -257,7 +257,7 @@ namespace Torrivio.Activation.Service
             finally
             {
                 // The file is closed first, as closing the CryptoStream over damaged data throws.
-                os.Close();
+                fs.Close();
                 cs.Close();
             }
         }
