@@ -41,7 +41,7 @@ namespace Torrivio.Activation.Gui
 		{
 			if (disposing)
 			{
-				if (disposing && Service != null)
+				if (Service != null)
 				{
 					try
 					{
