@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.Remoting;
 using System.Threading;
 using System.ComponentModel;
 using System.Runtime.Remoting.Messaging;

@@ -1,9 +1,4 @@
 using System;
-using System.Configuration.Install;
-using System.Security.Cryptography;
-using System.Runtime.Remoting;
-using System.Runtime.Serialization.Formatters.Binary;
-using System.ServiceProcess;
 
 namespace Torrivio.Activation.Service
 {

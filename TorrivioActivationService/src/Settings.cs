@@ -1,11 +1,8 @@
 using System;
-using System.Configuration.Install;
 using System.Security.Cryptography;
-using System.Runtime.Remoting;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
-using System.ServiceProcess;
 
 namespace Torrivio.Activation.Service
 {
